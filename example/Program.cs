@@ -1,4 +1,4 @@
-// Plays Unity's part for the game: starts in MainMenu, runs frames of 1/60 s and reads one command a line from standard input.
+// Plays Unity's part: starts in MainMenu, runs frames of 1/60 s and reads one command a line.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -13,17 +13,18 @@ Application.quitting += () => quit = true;
 Scenes.Register();
 SceneManager.LoadScene(0);
 PrintState();
-for (string line; (line = Console.ReadLine()) != null;)
+for (string line; (line = Console.ReadLine()) != null; PrintState())
 {
     string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-    int count = words.Length > 1 && int.TryParse(words[1], out int n) ? n : 1;
+    string name = words.ElementAtOrDefault(1);
+    int count = int.TryParse(name, out int n) ? n : 1;
     switch (words.FirstOrDefault())
     {
         case "click":
-            Button button = words.Length > 1 ? GameObject.Find(words[1])?.GetComponent<Button>() : null;
+            Button button = GameObject.Find(name ?? "")?.GetComponent<Button>();
             if (button == null)
             {
-                Console.WriteLine($"no button '{words.ElementAtOrDefault(1)}' is shown here");
+                Console.WriteLine($"no button '{name}' is shown here");
                 break;
             }
             button.onClick.Invoke();
@@ -32,36 +33,31 @@ for (string line; (line = Console.ReadLine()) != null;)
                 Console.WriteLine("quit");
                 return;
             }
-            Frame(null);
+            Frames(1, null, null);
             break;
         case "hold":
-            touchY = words.Length > 2 ? float.Parse(words[2], CultureInfo.InvariantCulture) : 100;
-            for (int i = 0; i < count; i++)
-            {
-                Frame(i == 0 ? TouchPhase.Began : TouchPhase.Stationary);
-            }
+            touchY = float.TryParse(words.ElementAtOrDefault(2), out float y) ? y : 100;
+            Frames(count, TouchPhase.Began, TouchPhase.Stationary);
             break;
         case "release":
-            Frame(TouchPhase.Ended);
+            Frames(1, TouchPhase.Ended, null);
             break;
         case "wait":
-            for (int i = 0; i < count; i++)
-            {
-                Frame(null);
-            }
+            Frames(count, null, null);
             break;
         default:
             Console.WriteLine("commands: click NAME, hold N [Y], release, wait N");
             break;
     }
-    PrintState();
 }
 
-// one frame, with the finger at touchY pixels from the bottom of the screen, or no touch
-void Frame(TouchPhase? phase)
+// frames with the finger at touchY, or none
+void Frames(int count, TouchPhase? first, TouchPhase? after)
 {
-    Input.touches = phase == null ? new Touch[0] : new[] { new Touch { phase = phase.Value, position = new Vector2(960, touchY) } };
-    Engine.Step(1 / 60f);
+    for (int i = 0; i < count; i++)
+    {
+        Scenes.Step(i == 0 ? first : after, touchY);
+    }
 }
 
 static string F(float value) => value.ToString("0.##", CultureInfo.InvariantCulture);
@@ -71,22 +67,21 @@ static string At(GameObject go) => go == null ? "gone" : $"({F(go.transform.posi
 static void PrintState()
 {
     string scene = SceneManager.GetActiveScene().name;
+    TextMeshProUGUI text = GameObject.Find(scene == "MainMenu" ? "Best" : "PausePanel").GetComponent<TextMeshProUGUI>();
     if (scene == "MainMenu")
     {
-        Console.WriteLine($"{scene}: best text '{GameObject.Find("Best").GetComponent<TextMeshProUGUI>().text}'");
+        Console.WriteLine($"{scene}: best text '{text.text}'");
         return;
     }
-    var pairs = GameObject.FindGameObjectsWithTag("Enemy").Chunk(2)
-        .Select(p => $"x {F(p[0].transform.position.x)} gap {F(p[0].transform.position.y + 4)}..{F(p[1].transform.position.y - 4)}");
+    var pairs = GameObject.FindGameObjectsWithTag("Enemy").Chunk(2).Select(p => $"x {F(p[0].transform.position.x)} gap {F(p[0].transform.position.y + 4)}..{F(p[1].transform.position.y - 4)}");
     GameObject platform = GameObject.FindGameObjectWithTag("Platform"), blast = GameObject.Find("Blast");
-    float? angle = platform?.GetComponent<HingeJoint2D>()?.jointAngle;
+    HingeJoint2D joint = platform?.GetComponent<HingeJoint2D>();
     Transform layers = GameObject.Find("Background").transform;
-    string shown = GameObject.Find("play") != null ? "Play" : GameObject.Find("replay") != null ? "Replay" : "none";
     Console.WriteLine($"{scene}: score {GameObject.Find("Score").GetComponent<Text>().text} best {PlayerPrefs.GetInt("highscore")}"
         + $" | T-rex {At(GameObject.FindGameObjectWithTag("Player"))}" + (blast == null ? "" : $" blast {At(blast)}")
         + $" | camera x {F(Camera.main.transform.position.x)} | pairs {string.Join(", ", pairs)}"
-        + (platform == null ? "" : $" | platform {At(platform)}" + (angle == null ? "" : $" angle {F(angle.Value)}"))
+        + (platform == null ? "" : $" | platform {At(platform)}" + (joint == null ? "" : $" angle {F(joint.jointAngle)}"))
         + $" | background {string.Join(" ", Enumerable.Range(0, layers.childCount).Select(i => F(layers.GetChild(i).position.x)))}"
-        + $" | timeScale {F(Time.timeScale)} | shown {shown} | music {(GameObject.FindGameObjectWithTag("GameController").GetComponent<AudioSource>().isPlaying ? "on" : "off")}"
-        + $" | panel '{GameObject.Find("PausePanel").GetComponent<TextMeshProUGUI>().text}'");
+        + $" | timeScale {F(Time.timeScale)} | shown {(GameObject.Find("play") != null ? "Play" : GameObject.Find("replay") != null ? "Replay" : "none")}"
+        + $" | music {(GameObject.FindGameObjectWithTag("GameController").GetComponent<AudioSource>().isPlaying ? "on" : "off")} | panel '{text.text}'");
 }

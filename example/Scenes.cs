@@ -1,4 +1,4 @@
-// The game's scenes as Unity's scene files would hold them (../shared/GAME.md), made in code and registered as the build list.
+// The game's scenes of ../shared/GAME.md, made in code, and the build list.
 using System;
 using System.Reflection;
 using TMPro;
@@ -17,16 +17,16 @@ public static class Scenes
         };
     }
 
+    // one frame of 1/60 s, with the finger at y pixels up, or none
+    public static void Step(TouchPhase? phase = null, float y = 100)
+    {
+        Input.touches = phase == null ? new Touch[0] : new[] { new Touch { phase = phase.Value, position = new Vector2(960, y) } };
+        Engine.Step(1 / 60f);
+    }
+
     // sets a field the way Unity's loader does, private [SerializeField] ones too
     static void Set(object target, string field, object value) =>
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
-
-    static GameObject Make(string name, string tag, float x = 0, float y = 0, float z = 0)
-    {
-        var go = new GameObject(name) { tag = tag };
-        go.transform.position = new Vector3(x, y, z);
-        return go;
-    }
 
     static Button Button(string name, params UnityAction[] calls)
     {
@@ -55,11 +55,10 @@ public static class Scenes
         Button("exit", main.ExitGame);
     }
 
-    // a pillar reaches 4 past its y towards the gap and on off the screen the other way
+    // a pillar reaches 4 past its y towards the gap
     static GameObject Pillar(float offsetY)
     {
-        var pillar = GameObject.Prefab("Pillar");
-        pillar.tag = "Enemy";
+        var pillar = GameObject.Prefab("Pillar", "Enemy");
         pillar.AddComponent<Enemy>();
         Box(pillar, 1, 30, offsetY);
         return pillar;
@@ -67,8 +66,7 @@ public static class Scenes
 
     static GameObject Platform(int id)
     {
-        var platform = GameObject.Prefab("Platform");
-        platform.tag = "Platform";
+        var platform = GameObject.Prefab("Platform", "Platform");
         Set(platform.AddComponent<MovingPlatform>(), "platformId", id);
         return platform;
     }
@@ -76,15 +74,16 @@ public static class Scenes
     // Easy, Hard and Extreme share one layout
     static void Game(bool platforms, bool narrow)
     {
-        Make("Main Camera", "MainCamera", z: -10).AddComponent<Camera>();
-        var player = Make("Player", "Player", -5, -2);
+        new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>().transform.position = new Vector3(0, 0, -10);
+        var player = new GameObject("Player") { tag = "Player" };
+        player.transform.position = new Vector3(-5, -2);
         player.AddComponent<Player>();
         player.AddComponent<Rigidbody2D>().gravityScale = 0;
         player.AddComponent<Animator>();
         player.AddComponent<AudioSource>();
         Box(player, 0.5f, 0.5f);
 
-        var controller = Make("GameController", "GameController");
+        var controller = new GameObject("GameController") { tag = "GameController" };
         var game = controller.AddComponent<GameController>();
         controller.AddComponent<AudioSource>().Play();
         GameObject bottom = Pillar(-11), goal = new GameObject("Goal");

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine, written for this game: objects, components, the scene tree and the frame loop.
+// Stand-in for the Unity engine, written for this game: objects, the scene tree and the frame loop.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,7 +13,7 @@ namespace UnityEngine
 
     public class Object
     {
-        // clones a prefab into the scene: tag, components with their values, children
+        // clones a prefab into the scene, children included
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation, Transform parent = null)
         {
             GameObject clone = original.Clone(parent);
@@ -34,14 +34,13 @@ namespace UnityEngine
 
     public class GameObject : Object
     {
-        internal static readonly List<Transform> Roots = new List<Transform>();
-        internal readonly List<Component> components = new List<Component>();
+        internal static readonly List<Transform> Roots = new();
+        internal readonly List<Component> components = new();
         public string name;
         public string tag = "Untagged";
         public bool activeSelf = true;
         public Transform transform { get; }
 
-        // a new object stands in the scene, as in Unity
         public GameObject(string name)
         {
             this.name = name;
@@ -50,18 +49,20 @@ namespace UnityEngine
         }
 
         // a template outside the scene: not found, not updated, no triggers
-        public static GameObject Prefab(string name)
+        public static GameObject Prefab(string name, string tag = "Untagged")
         {
-            var prefab = new GameObject(name);
+            var prefab = new GameObject(name) { tag = tag };
             Roots.Remove(prefab.transform);
             return prefab;
         }
 
         internal bool InScene => transform.parent == null ? Roots.Contains(transform) : transform.parent.gameObject.InScene;
 
-        public T AddComponent<T>() where T : Component, new()
+        public T AddComponent<T>() where T : Component, new() => Attach(new T());
+
+        internal T Attach<T>(T component) where T : Component
         {
-            var component = new T { gameObject = this };
+            component.gameObject = this;
             components.Add(component);
             return component;
         }
@@ -69,8 +70,8 @@ namespace UnityEngine
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public void SetActive(bool value) => activeSelf = value;
 
-        // the active objects of the scene, parents before children
-        internal static List<GameObject> Active() => Roots.ToList().SelectMany(Walk).ToList();
+        // the scene's active objects
+        internal static List<GameObject> Active() => Roots.SelectMany(Walk).ToList();
         static IEnumerable<GameObject> Walk(Transform t) => t.gameObject.activeSelf ? t.children.SelectMany(Walk).Prepend(t.gameObject) : new GameObject[0];
 
         public static GameObject Find(string name) => Active().FirstOrDefault(go => go.name == name);
@@ -82,12 +83,7 @@ namespace UnityEngine
             var clone = new GameObject(name) { tag = tag, activeSelf = activeSelf };
             clone.transform.SetParent(parent);
             clone.transform.localPosition = transform.localPosition;
-            foreach (Component component in components)
-            {
-                Component copy = (Component)component.MemberwiseClone();
-                copy.gameObject = clone;
-                clone.components.Add(copy);
-            }
+            components.ForEach(component => clone.Attach(component.Copy()));
             transform.children.ForEach(child => child.gameObject.Clone(clone.transform));
             return clone;
         }
@@ -98,7 +94,7 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public string tag => gameObject.tag;
-        internal new object MemberwiseClone() => base.MemberwiseClone();
+        internal Component Copy() => (Component)MemberwiseClone();
     }
 
     public class Behaviour : Component
@@ -109,7 +105,7 @@ namespace UnityEngine
     public class Transform : Component
     {
         internal Transform parent;
-        internal readonly List<Transform> children = new List<Transform>();
+        internal readonly List<Transform> children = new();
         public Vector3 localPosition;
         public Quaternion rotation;
 
@@ -121,7 +117,7 @@ namespace UnityEngine
         public Vector3 position
         {
             get => parent == null ? localPosition : parent.position + localPosition;
-            set => localPosition = parent == null ? value : value - parent.position;
+            set => localPosition = parent == null ? value : value + parent.position * -1;
         }
 
         public void SetParent(Transform newParent)
@@ -151,14 +147,14 @@ namespace UnityEngine
         public void StartCoroutine(IEnumerator routine) => Engine.Resume(this, routine);
     }
 
-    // Unity's player loop: the example and the tests step it one frame at a time
+    // Unity's player loop, one frame a Step
     public static class Engine
     {
         static float _clock;
         static List<(MonoBehaviour owner, IEnumerator routine, float until)> _routines = new();
         static HashSet<(Collider2D, Collider2D)> _touching = new();
 
-        // runs a coroutine to its next yield; WaitForSeconds counts scaled time
+        // runs a coroutine to its next yield
         internal static void Resume(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine.MoveNext())
@@ -187,13 +183,9 @@ namespace UnityEngine
                 script.started = true;
                 Call(script, "Start");
             }
-            scripts.ForEach(s => Call(s, "Update"));
             scripts.ForEach(s => Call(s, "FixedUpdate"));
-            var due = _routines.Where(r => r.owner.gameObject.InScene && r.until <= _clock).ToList();
-            _routines = _routines.Except(due).ToList();
-            due.ForEach(r => Resume(r.owner, r.routine));
 
-            // physics: bodies, hinge motors, then triggers between boxes that begin to overlap
+            // physics, then triggers where boxes begin to overlap
             foreach (Rigidbody2D body in All<Rigidbody2D>())
             {
                 body.velocity.y -= 9.81f * body.gravityScale * dt;
@@ -219,6 +211,11 @@ namespace UnityEngine
                 }
             }
             _touching = touching;
+
+            scripts.ForEach(s => Call(s, "Update"));
+            var due = _routines.Where(r => r.owner.gameObject.InScene && r.until <= _clock).ToList();
+            _routines = _routines.Except(due).ToList();
+            due.ForEach(r => Resume(r.owner, r.routine));
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine, written for this game: UI, events, scene loading and TextMesh Pro. Nothing is drawn.
+// Stand-in for the Unity engine, written for this game: UI, events, scenes and TextMesh Pro.
 using System;
 using UnityEngine.Events;
 
@@ -49,7 +49,7 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        // the build list: each scene's name and the code that makes it
+        // each scene's name and the code that makes it
         public static (string name, Action make)[] buildList;
         static int _active;
 

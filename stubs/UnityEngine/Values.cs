@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine, written for this game: math, time, screen, input, saved values and the plain components.
+// Stand-in for the Unity engine, written for this game: values, input and plain components.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,7 +14,6 @@ namespace UnityEngine
         public static Vector3 right => new Vector3(1, 0);
         public static Vector3 operator *(Vector3 v, float f) => new Vector3(v.x * f, v.y * f, v.z * f);
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
-        public static Vector3 operator -(Vector3 a, Vector3 b) => a + b * -1;
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
     }
 
@@ -25,7 +24,7 @@ namespace UnityEngine
         public Vector2(float x, float y) => (this.x, this.y) = (x, y);
     }
 
-    // the game is 2D: a rotation is a turn about z, in degrees
+    // the game is 2D: a turn about z, in degrees
     public struct Quaternion
     {
         internal float z;
@@ -85,7 +84,7 @@ namespace UnityEngine
         public Vector2 position;
     }
 
-    // the example sets each frame's touches and keys
+    // set each frame by the example
     public static class Input
     {
         public static Touch[] touches = { };
