@@ -20,7 +20,7 @@ public class Player : MonoBehaviour
     //audio
     private AudioSource _audio;
 
-    private float _halfYScreen;
+    private float _threeQuarterYScreen;
 
     // Start is called before the first frame update
     void Start()
@@ -32,7 +32,7 @@ public class Player : MonoBehaviour
         //audio
         _audio = gameObject.GetComponent<AudioSource>();
 
-        _halfYScreen = Screen.height - (Screen.height / 4); //calculate three quarters of the screen height
+        _threeQuarterYScreen = Screen.height - (Screen.height / 4); //calculate three quarters of the screen height
     }
 
     // Update is called once per frame
@@ -59,7 +59,7 @@ public class Player : MonoBehaviour
 
             if (Input.GetKeyUp(KeyCode.Space) || userTouch.phase == TouchPhase.Ended) //touch up, which means it throw the finger away from the screen
             {
-                if (userTouch.position.y < _halfYScreen) //job done if player pressing within the screen
+                if (userTouch.position.y < _threeQuarterYScreen) //job done if player pressing within the screen
                 {
                     canMoveUp = false;
                     _playerRigid.velocity = Vector3.right * _speed;
@@ -81,7 +81,7 @@ public class Player : MonoBehaviour
             {
                 if (canMoveUp == true)
                 {
-                    if (userTouch.position.y < _halfYScreen) //job done if player pressing within the screen
+                    if (userTouch.position.y < _threeQuarterYScreen) //job done if player pressing within the screen
                     {
                         _playerRigid.velocity = new Vector2(0, _upForce);
                         _oldX = transform.position.x;
